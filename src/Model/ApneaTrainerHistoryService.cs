@@ -162,6 +162,7 @@ namespace ApneaStaticTrainer.Model
 
         public void ClearHistory()
         {
+            SaveAllHistory(new List<ProgrammHistory>());
         }
     }
 }

@@ -18,7 +18,7 @@ namespace ApneaStaticTrainer.Model
     public class ApneaTrainerService : IApneaTrainerService
     {
         #region constants
-        private const string RSS_LOCATION = "https://sourceforge.net/api/file/index/project-id/533049/mtime/desc/limit/20/rss";
+        internal const string RSS_LOCATION = "https://sourceforge.net/api/file/index/project-id/533049/mtime/desc/limit/20/rss";
         #endregion
 
         #region private fields
@@ -110,7 +110,7 @@ namespace ApneaStaticTrainer.Model
         {
             try
             {
-                List<RssFeedItem> feeds = RssManager.ReadFeed(RSS_LOCATION);
+                List<RssFeedItem> feeds = RssManager.ReadFeed(Properties.Settings.Default.RssLocation);
                 List<RssFeedItem> binaries = new List<RssFeedItem>();
                 System.Version newestversion = null;
 

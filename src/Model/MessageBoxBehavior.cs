@@ -50,7 +50,7 @@ namespace ApneaStaticTrainer.Model
 
         public MessageBoxResult DefaultResult { get; set; }
 
-        private readonly Messenger messenger = Messenger.Default;
+        private readonly IMessenger messenger = Messenger.Default;
 
         /// <summary>
         /// Registration happens once on attach with the token value current at that moment, so

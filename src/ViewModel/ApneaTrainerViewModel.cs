@@ -21,7 +21,7 @@ namespace ApneaStaticTrainer.ViewModel
     /// </summary>
     public class ApneaTrainerViewModel : INotifyPropertyChanged
     {
-        private readonly Messenger _messenger = Messenger.Default;
+        private readonly IMessenger _messenger = Messenger.Default;
         private IApneaTrainerService _service;
         private IApneaTrainerHistoryService _historyService;
         private RelayCommand _generateSessionCommand;

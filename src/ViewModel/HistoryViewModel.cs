@@ -24,7 +24,7 @@ namespace ApneaStaticTrainer.ViewModel
         RelayCommand _loadItemFromHistoryCommand;
         int _daysInWeek = 7;
         int _numberOfWeeks;
-        private readonly Messenger _messenger = Messenger.Default;
+        private readonly IMessenger _messenger = Messenger.Default;
 
         public HistoryViewModel(IApneaTrainerHistoryService service)
         {
