@@ -105,6 +105,9 @@ namespace ApneaStaticTrainer.ViewModel
             // dispatcher.
             dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
+                    // When the service has moved on to the next session, this follows it first, so
+                    // the next session's progress is never copied onto the finished one.
+                    CurrentSession = Service.CurrentSession;
                     PropertyDescriptor currentSessionPropertyDescriptor = TypeDescriptor.GetProperties(Service.CurrentSession)[e.PropertyName];
                     object currentSessionPropertyData = currentSessionPropertyDescriptor.GetValue(Service.CurrentSession);
                     // A null source value is skipped, so a property cleared on the service side
@@ -589,7 +592,11 @@ namespace ApneaStaticTrainer.ViewModel
                 string path = openFileDialog.FileName;
                 try
                 {
-                    Service.LoadSession(path);
+                    // The service reports a file that holds no session by returning false.
+                    if (!Service.LoadSession(path))
+                    {
+                        throw new InvalidDataException(path + " holds no session.");
+                    }
                 }
                 catch (Exception e)
                 {
