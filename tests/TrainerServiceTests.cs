@@ -20,14 +20,6 @@ namespace ApneaStaticTrainer.Tests
             _service = new ApneaTrainerService();
         }
 
-        /// <summary>
-        /// Intro 1, holds 1 and 2, one rest of 1: a table of 5 s.
-        /// </summary>
-        private void UseShortTable()
-        {
-            _service.StartingConfiguration.CopyFrom(new StartConfiguration { Intro = 1, InitialBreathHold = 1, IncreaseHoldStep = 1, InitialRestTime = 1, DecreaseRestStep = 0, Loops = 2 });
-        }
-
         [Fact]
         public void StartValuesBuildTheTableAndEveryChangeRebuildsIt()
         {
@@ -67,7 +59,8 @@ namespace ApneaStaticTrainer.Tests
         [Fact]
         public void StartRunsEverySessionToTheEnd()
         {
-            UseShortTable();
+            // Intro 1, holds 1 and 2, one rest of 1: a table of 5 s.
+            _service.StartingConfiguration.CopyFrom(new StartConfiguration { Intro = 1, InitialBreathHold = 1, IncreaseHoldStep = 1, InitialRestTime = 1, DecreaseRestStep = 0, Loops = 2 });
             int ticks = 0;
             var ended = new ManualResetEventSlim();
             ProgrammEndedEventArgs endedWith = null;
