@@ -15,7 +15,8 @@ namespace ApneaStaticTrainer.Tests
     {
         /// <summary>
         /// Empties the program's Save folder and points the release feed at a file that does not
-        /// exist, so that no service started by a test reaches out of this machine.
+        /// exist, so that no service started by a test reaches out of this machine. Off Windows,
+        /// the sounds go to the null device of stubs/asound.conf.
         /// </summary>
         public static void Reset()
         {
@@ -24,6 +25,10 @@ namespace ApneaStaticTrainer.Tests
                 File.Delete(file);
             }
             Settings.Default["RssLocation"] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "no-feed.xml");
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                Environment.SetEnvironmentVariable("ALSA_CONFIG_PATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "asound.conf"));
+            }
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -73,6 +74,32 @@ namespace ApneaStaticTrainer.Tests
             Assert.True(endedWith.ProgrammCompleted);
             Assert.Equal(5, ticks);
             Assert.All(_service.BreathHoldSequence, session => Assert.Equal(session.Duration, session.ProgressState));
+        }
+
+        [Fact]
+        public void ARunPlaysTheCountdownCuesInOrder()
+        {
+            // Intro 6 and one hold of 6: a table of 12 s.
+            _service.StartingConfiguration.CopyFrom(new StartConfiguration { Intro = 6, InitialBreathHold = 6, IncreaseHoldStep = 0, InitialRestTime = 6, DecreaseRestStep = 0, Loops = 1 });
+            // The cues are recorded where the cue worker starts each one, ahead of the service's
+            // own handler, so the record does not depend on how long a play takes.
+            var player = (BackgroundWorker)typeof(ApneaTrainerService).GetField("_player", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_service);
+            var play = (DoWorkEventHandler)Delegate.CreateDelegate(typeof(DoWorkEventHandler), _service, "_player_DoWork");
+            var cues = new List<string>();
+            player.DoWork -= play;
+            player.DoWork += (sender, e) => { lock (cues) cues.Add((string)e.Argument); };
+            player.DoWork += play;
+            var ended = new ManualResetEventSlim();
+            _service.OnProgrammEnded += (sender, e) => ended.Set();
+
+            _service.StartProgramm();
+
+            Assert.True(ended.Wait(TimeSpan.FromSeconds(30)));
+            string[] countdown = { SoundResources.FiveWav, SoundResources.FourWav, SoundResources.ThreeWav, SoundResources.TwoWav, SoundResources.OneWav };
+            lock (cues)
+            {
+                Assert.Equal(countdown.Append(SoundResources.StartHoldingWav).Concat(countdown).Append(SoundResources.SessionEndsWav), cues);
+            }
         }
 
         [Fact]
