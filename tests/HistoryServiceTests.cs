@@ -55,6 +55,8 @@ namespace ApneaStaticTrainer.Tests
             Assert.Equal(new[] { 30, 75 }, stored.Sessions.Select(session => session.Duration));
             Assert.Equal(new[] { BreathHoldState.Breathing, BreathHoldState.Holding }, stored.Sessions.Select(session => session.BreathState).ToArray());
             Assert.Equal(new[] { "30'' RESTING, 1' 15'' APNEA " }, stored.ProgrammSummary);
+            stored.Sessions = stored.Sessions;
+            Assert.Equal(new[] { "30'' RESTING, 1' 15'' APNEA " }, stored.ProgrammSummary);
 
             DateTime nextMonth = now.AddMonths(1);
             Assert.Empty(_service.LoadHistory(nextMonth.Month, nextMonth.Year));

@@ -281,13 +281,12 @@ namespace ApneaStaticTrainer.Model
     }
 
     /// <summary>
-    /// Holds must stay positive and rests non-negative. The hold check subtracts Loops steps rather
-    /// than Loops - 1, so the first hold must exceed IncreaseHoldStep. With the defaults, 120 - 5 *
-    /// 15 = 45 &gt; 0.
+    /// Holds must stay positive and rests non-negative. The hold check subtracts Loops - 1 steps,
+    /// as CreateProgramm does for the first hold. With the defaults, 120 - 4 * 15 = 60 &gt; 0.
     /// </summary>
     private bool ValidateStartingParameters()
     {
-      bool hold = StartingConfiguration.InitialBreathHold - StartingConfiguration.Loops * StartingConfiguration.IncreaseHoldStep > 0;
+      bool hold = StartingConfiguration.InitialBreathHold - (StartingConfiguration.Loops - 1) * StartingConfiguration.IncreaseHoldStep > 0;
       // For example, 120 - 4 * 0 = 120 >= 0.
       bool rest = StartingConfiguration.InitialRestTime - (StartingConfiguration.Loops - 1) * StartingConfiguration.DecreaseRestStep >= 0;
 

@@ -54,10 +54,11 @@ namespace ApneaStaticTrainer.Model
 
         /// <summary>
         /// Sessions are read in pairs: an even index is the rest and the next index is the hold.
-        /// Each pair adds one summary line.
+        /// Each pair adds one summary line to a cleared summary.
         /// </summary>
         private void UpdateProgrammSummary()
         {
+            ProgrammSummary.Clear();
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < Sessions.Count; i += 2)
             {

@@ -390,10 +390,10 @@ namespace ApneaStaticTrainer.ViewModel
         {
             get
             {
-                // Starts at int.MinValue, so an empty sequence returns int.MinValue, not zero.
+                // Starts at zero, so an empty sequence returns zero.
                 // This value never raises a change notification and is only recomputed when
                 // something reads it.
-                int result = int.MinValue;
+                int result = 0;
                 foreach (Session session in SessionsSequence)
                 {
                     if (session.Duration > result)
@@ -613,11 +613,19 @@ namespace ApneaStaticTrainer.ViewModel
 
         /// <summary>
         /// Writes to Save/Default.sav next to the executable, which is the file that
-        /// LoadDefaultsessionFile reads at startup. Exceptions are not caught here.
+        /// LoadDefaultsessionFile reads at startup. A failure is shown as an error message.
         /// </summary>
         public void SaveSessionAsDefault()
         {
-            Service.SaveSession(DefaultSaveFileName);
+            try
+            {
+                Service.SaveSession(DefaultSaveFileName);
+            }
+            catch (Exception e)
+            {
+                _messenger.Send(new DialogMessage("Error occured while saving default file " + e.Message, (res) =>
+                { }), ErrorMessageBoxToken);
+            }
         }
 
         private void SaveSession()

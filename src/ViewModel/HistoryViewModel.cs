@@ -35,19 +35,18 @@ namespace ApneaStaticTrainer.ViewModel
         }
 
         /// <summary>
-        /// Matches on day and month only, so an item is added to every visible entry with that day
-        /// and month, including the padding days of neighbouring months.
+        /// Matches on day, month and year, so an item is added to the visible entry of its date,
+        /// including the padding days of neighbouring months.
         /// </summary>
         private void _service_OnHistoryItemAdded(object sender, HistoryItemAddedEventArgs e)
         {
             foreach (CalendarEntry days in _currentMonthDates)
             {
-                if (days.Date.Day == e.HistoryItem.Date.Day && days.Date.Month == e.HistoryItem.Date.Month)
+                if (days.Date.Day == e.HistoryItem.Date.Day && days.Date.Month == e.HistoryItem.Date.Month && days.Date.Year == e.HistoryItem.Date.Year)
                 {
                     days.HistoryItems.Add(e.HistoryItem);
-                    // OrderBy returns a new sequence and is discarded here, so items stay in
-                    // insertion order.
-                    days.HistoryItems.OrderBy(item => item.Date);
+                    // The new item moves to its place in date order.
+                    days.HistoryItems.Move(days.HistoryItems.Count - 1, days.HistoryItems.OrderBy(item => item.Date).ToList().IndexOf(e.HistoryItem));
                 }
             }
         }
