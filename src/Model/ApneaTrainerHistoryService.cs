@@ -17,12 +17,10 @@ namespace ApneaStaticTrainer.Model
         {
             List<ProgrammHistory> allEntries = LoadAllHistory();
 
-            var result = from hi in allEntries
-                         where hi.Date.Month == month &&
-                            hi.Date.Year == year
-                         select hi;
-
-            return result;
+            return from hi in allEntries
+                   where hi.Date.Month == month &&
+                      hi.Date.Year == year
+                   select hi;
 
         }
 

@@ -257,7 +257,7 @@ namespace ApneaStaticTrainer.Model
                 File.Delete(fileName);
             }
 
-            FileStream output = new FileStream(Path.Combine(fileName), FileMode.Create);
+            FileStream output = new FileStream(fileName, FileMode.Create);
             try
             {
                 foreach (var session in BreathHoldSequence)

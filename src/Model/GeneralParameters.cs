@@ -43,7 +43,7 @@ namespace ApneaStaticTrainer.Model
         {
             get
             {
-                return (double)3.0 / (double)2.0;
+                return 3.0 / 2.0;
             }
         }
 

@@ -519,8 +519,7 @@ namespace ApneaStaticTrainer.ViewModel
         {
             // An invalid start configuration blocks only a fresh start. A paused run can always be
             // resumed.
-            bool result = (CurrentState == ProgrammState.Paused || (CurrentState == ProgrammState.Stopped && !StartData.Invalid));
-            return result;
+            return CurrentState == ProgrammState.Paused || (CurrentState == ProgrammState.Stopped && !StartData.Invalid);
         }
 
         private void StopSession()

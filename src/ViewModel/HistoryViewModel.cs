@@ -178,7 +178,7 @@ namespace ApneaStaticTrainer.ViewModel
                         }
                     }
 
-                    _service.DeleteProgramm((ProgrammHistory)programmHistory);
+                    _service.DeleteProgramm(item);
                 }
             });
 
