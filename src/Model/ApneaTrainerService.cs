@@ -203,7 +203,7 @@ namespace ApneaStaticTrainer.Model
         private void CreateSoundBackgroundStream()
         {
             //initialize memory stream with the heartbeat sound
-            Stream stream1 = new MemoryStream();
+            Stream heartBeatStream = new MemoryStream();
             
             using (Stream resourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(SoundResources.HeartBeatWav))
             {
@@ -213,12 +213,12 @@ namespace ApneaStaticTrainer.Model
                 // The buffer is sized to the whole resource, so this loop usually finishes in a
                 // single read.
                 while ((len = resourceStream.Read(data, 0, data.Length)) > 0)
-                    stream1.Write(data, 0, len);
+                    heartBeatStream.Write(data, 0, len);
             }
 
             // The stream is rewound so SoundPlayer reads it from the start.
-            stream1.Position = 0;
-            _backgroundPlayer.Stream = stream1;
+            heartBeatStream.Position = 0;
+            _backgroundPlayer.Stream = heartBeatStream;
         }
 
         public bool BackGroundMusicEnabled
@@ -239,7 +239,7 @@ namespace ApneaStaticTrainer.Model
                 error = e.Error.ToString();
                 succeed = false;
             }
-            Mp3FileSavingFinishedEventArgs(succeed, error);
+            Mp3FileSavingFinished(succeed, error);
         }
 
         private void _mp3Saver_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -984,7 +984,7 @@ namespace ApneaStaticTrainer.Model
             }
         }
 
-        private void Mp3FileSavingFinishedEventArgs(bool succeess,string error)
+        private void Mp3FileSavingFinished(bool succeess,string error)
         {
             if (OnMp3FileSavingFinished != null)
             {

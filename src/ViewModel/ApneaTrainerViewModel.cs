@@ -72,9 +72,9 @@ namespace ApneaStaticTrainer.ViewModel
 
         }
 
-        private void LoadProgrammFromHistory(NotificationMessage<ProgrammHistory> obj)
+        private void LoadProgrammFromHistory(NotificationMessage<ProgrammHistory> message)
         {
-            ProgrammHistory hist = obj.Content;
+            ProgrammHistory hist = message.Content;
             if (hist != null)
             {
                 if (Service.LoadSession(hist))

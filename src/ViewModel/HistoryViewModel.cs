@@ -40,13 +40,13 @@ namespace ApneaStaticTrainer.ViewModel
         /// </summary>
         private void _service_OnHistoryItemAdded(object sender, HistoryItemAddedEventArgs e)
         {
-            foreach (CalendarEntry days in _currentMonthDates)
+            foreach (CalendarEntry calendarDate in _currentMonthDates)
             {
-                if (days.Date.Day == e.HistoryItem.Date.Day && days.Date.Month == e.HistoryItem.Date.Month && days.Date.Year == e.HistoryItem.Date.Year)
+                if (calendarDate.Date.Day == e.HistoryItem.Date.Day && calendarDate.Date.Month == e.HistoryItem.Date.Month && calendarDate.Date.Year == e.HistoryItem.Date.Year)
                 {
-                    days.HistoryItems.Add(e.HistoryItem);
+                    calendarDate.HistoryItems.Add(e.HistoryItem);
                     // The new item moves to its place in date order.
-                    days.HistoryItems.Move(days.HistoryItems.Count - 1, days.HistoryItems.OrderBy(item => item.Date).ToList().IndexOf(e.HistoryItem));
+                    calendarDate.HistoryItems.Move(calendarDate.HistoryItems.Count - 1, calendarDate.HistoryItems.OrderBy(item => item.Date).ToList().IndexOf(e.HistoryItem));
                 }
             }
         }
