@@ -13,7 +13,7 @@ namespace ApneaStaticTrainer.Model
     // Informationen
     Version CurrentVersion { get; }
 
-    // Einfache Einstellungen fr das Tauchprogramm
+    // Einfache Einstellungen für das Tauchprogramm
     StartConfiguration StartingConfiguration { get; }
 
     /// <summary>
